@@ -7,7 +7,7 @@ public class initCurveMotion : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		BezierCurve curva = gameObject.GetComponent<BezierCurve>();
-		LTBezierPath myPath = convertBezier(curva);
+		LTBezierPath myPath = InitMain.convertBezier(curva);
 	}
 	
 	/// <summary>
