@@ -53,7 +53,7 @@ namespace DG.Tweening
     {
         public static Sequence Sequence() => Begin(new Sequence());
         public static void Pause(Tween t) => t.paused = true;
-        public static void Play(Tween t) => t.paused = false;
+        public static void Play(Tween t) => t.Play();
         public static Tween To(Action<float> setter, float startValue, float endValue, float duration) =>
             Begin(new Tween { duration = duration, apply = p => setter(Motion.Mix(startValue, endValue, p)) });
 
