@@ -22,7 +22,7 @@ public class GEM {
     public static event GameEvents OnCloseHelp;
     public static void TriggerCloseHelp()
     {
-        if (OnHelpRequest != null)
+        if (OnCloseHelp != null)
         {
             OnCloseHelp();
         }
@@ -31,7 +31,7 @@ public class GEM {
     public static event GameEvents OnOpenHelp;
     public static void TriggerOpenHelp()
     {
-        if (OnHelpRequest != null)
+        if (OnOpenHelp != null)
         {
             OnOpenHelp();
         }

@@ -231,8 +231,8 @@ public class InitMain : MonoBehaviour
         Vector3 pos;
         float x = 0;
         float y = 0;
-        x = Camera.main.WorldToScreenPoint(transform.position).x;
-        y = Camera.main.WorldToScreenPoint(transform.position).y;
+        x = cam.WorldToScreenPoint(transform.position).x;
+        y = cam.WorldToScreenPoint(transform.position).y;
         pos = new Vector3(x, y);
         return pos;       
     }

@@ -107,7 +107,7 @@ public class LeverClick : MonoBehaviour {
 
 		BezierCurve curva = GameObject.Find("CurveResponse").GetComponent<BezierCurve>();
 		LTBezierPath myPath = InitMain.convertBezier(curva);
-		LeanTween.move(responseObj, myPath, 4.0f).setOrientToPath(true).setEase(LeanTweenType.easeInOutSine);
+		LeanTween.move(responseObj, myPath, 4.0f).setOrientToPath(true).setEase(LeanTweenType.easeInOutSine).setOnComplete(() => responseObj.GetComponent<ResponsePaperScript>().isPaperOut = true);
 
 		// Must match the -1.8 subtracted in ResponsePaperScript.resetResponsePos, or the paper
 		// grows each cycle.

@@ -6,6 +6,9 @@ public class ResponsePaperScript : MonoBehaviour {
 	GameObject responseObj, responseText, canvas;
 	Vector3 responseStartingPos;
 	Quaternion responseStartingRot;
+	// Set by LeverClick when the paper ends its flight and cleared by the click that sends it
+	// away, so a click counts once a cycle and never while the paper is idle or flying in.
+	public bool isPaperOut;
 	// Use this for initialization
 	void Start () {
 		canvas = GameObject.Find("Canvas");
@@ -21,7 +24,10 @@ public class ResponsePaperScript : MonoBehaviour {
 	}
 	void OnMouseDown()
 	{
-		responseOutScreen();
+		if (isPaperOut) {
+			isPaperOut = false;
+			responseOutScreen();
+		}
 
 	}
 

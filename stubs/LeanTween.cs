@@ -28,6 +28,7 @@ public class LTDescr : Motion
 
     public LTDescr setOrientToPath(bool doesOrient) { orientToPath = doesOrient; return this; }
     public LTDescr setEase(LeanTweenType easeType) { ease = Eases.InOutSine; return this; }
+    public LTDescr setOnComplete(Action onComplete) { complete = onComplete; return this; }
 }
 
 public static class LeanTween

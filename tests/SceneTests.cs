@@ -60,7 +60,14 @@ public class SceneTests
     public void ClickingThePaperPutsItBackAndFreesTheLever()
     {
         var start = At("ResponsePaper").position;
-        PullLever();
+        Engine.Run(8);
+        // Clicks on the idle paper, on the paper flying in and a quick second click all count for nothing.
+        Engine.Click(scene["ResponsePaper"]);
+        Engine.Click(scene["Lever"]);
+        Engine.Run(3);
+        Engine.Click(scene["ResponsePaper"]);
+        Engine.Run(6);
+        Engine.Click(scene["ResponsePaper"]);
         Engine.Click(scene["ResponsePaper"]);
         Engine.Run(2);
         Assert.Equal(start, At("ResponsePaper").position);
@@ -92,7 +99,7 @@ public class SceneTests
         GEM.TriggerHelpRequest();
         Engine.Run(2);
         Assert.True(scene["CanvasHelp"].activeSelf);
-        Assert.Equal(new[] { "LeverAnchor", "LockerAnchor", "DevilHeadAnchorBaloon" }.Select(a => InitMain.GetScreenPosition(At(a), null, null)), Balloons());
+        Assert.Equal(new[] { "LeverAnchor", "LockerAnchor", "DevilHeadAnchorBaloon" }.Select(a => InitMain.GetScreenPosition(At(a), null, scene["Main Camera"].GetComponent<Camera>())), Balloons());
 
         GEM.TriggerHelpRequest();
         Engine.Run(0.1f);
