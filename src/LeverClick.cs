@@ -99,9 +99,9 @@ public class LeverClick : MonoBehaviour {
 		// Delayed 3.5 s so the sound lands near the end of the 4 s paper flight.
 		magicWand.PlayDelayed(3.5f);
 		// The int overload excludes the maximum, so 15 entries give indices 0 to 14.
-		int rInList = UnityEngine.Random.Range(0, Testifoglietti.ToArray().Length);
+		int rInList = UnityEngine.Random.Range(0, Testifoglietti.Count);
 		TextMesh text_testoF = responseText.GetComponent<TextMesh>();
-		text_testoF.text = ((object)Testifoglietti[rInList]).ToString();
+		text_testoF.text = Testifoglietti[rInList];
 
 		iTween.FadeTo(responseText, 1.0f, 0.0f);
 
@@ -123,16 +123,15 @@ public class LeverClick : MonoBehaviour {
 		float posz = Mathf.Cos(Time.time*10) + 8f;
 		// This takes the third decimal digit of |shockVal|. For example, 0.5 gives 500, digit 0,
 		// so there is no random flare.
-		int f_DIGIT_1 = ((int)(Mathf.Abs(shockVal) * Mathf.Pow(10, 3)) % 10);
-		if (f_DIGIT_1 == 1)
+		int thirdDecimalDigit = ((int)(Mathf.Abs(shockVal) * Mathf.Pow(10, 3)) % 10);
+		if (thirdDecimalDigit == 1)
 		{
 			float randIntensity = UnityEngine.Random.Range(0f, 18f);
 			lensFlareDiamante.brightness = randIntensity;
 		}
 		// Zero shock puts the flare back to brightness 1.
 		if (shockVal == 0){
-			float def_intensity = 1f;
-			lensFlareDiamante.brightness = def_intensity;
+			lensFlareDiamante.brightness = 1f;
 		}
 
 		RuotaTesta.transform.position = new Vector3(posx, posy, posz);
