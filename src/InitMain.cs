@@ -228,13 +228,9 @@ public class InitMain : MonoBehaviour
     /// Returns the anchor's screen position in pixels with z set to 0.
     /// </summary>
     public static Vector3 GetScreenPosition(Transform transform, Canvas canvas, Camera cam) {
-        Vector3 pos;
-        float x = 0;
-        float y = 0;
-        x = cam.WorldToScreenPoint(transform.position).x;
-        y = cam.WorldToScreenPoint(transform.position).y;
-        pos = new Vector3(x, y);
-        return pos;       
+        float x = cam.WorldToScreenPoint(transform.position).x;
+        float y = cam.WorldToScreenPoint(transform.position).y;
+        return new Vector3(x, y);
     }
 
     /// <summary>

@@ -41,7 +41,6 @@ public class ResponsePaperScript : MonoBehaviour {
 
 
 	void activateLever(){
-		GameObject leverObj = GameObject.Find("Lever");
 		LeverClick.isLeverActive = false;
 		canvas.SetActive(true);
 	}
