@@ -228,9 +228,8 @@ public class InitMain : MonoBehaviour
     /// Returns the anchor's screen position in pixels with z set to 0.
     /// </summary>
     public static Vector3 GetScreenPosition(Transform transform, Canvas canvas, Camera cam) {
-        float x = cam.WorldToScreenPoint(transform.position).x;
-        float y = cam.WorldToScreenPoint(transform.position).y;
-        return new Vector3(x, y);
+        Vector3 screenPos = cam.WorldToScreenPoint(transform.position);
+        return new Vector3(screenPos.x, screenPos.y);
     }
 
     /// <summary>
